@@ -1,0 +1,202 @@
+using System;
+
+namespace BACnet
+{
+    public class BACnetDV : BACnetObject
+    {
+	    // Static list of objects
+	    public static BACnetDataSet.DVDataTable DVTable = new BACnetDataSet.DVDataTable();
+	    public BACnetDataSet.DVRow data;
+
+        public static void Clear()
+        {
+	        DVTable.Clear();
+        }
+
+	    // Constructors
+	    public BACnetDV(uint inst, BACnetDevice dev) : base(BACNET_OBJECT_TYPE.OBJECT_DATE_VALUE, inst, dev)
+	    {
+		    data = DVTable.NewDVRow();
+		    data.ParentObject = obj_data.ID;
+		    DVTable.AddDVRow(data);
+	    }
+
+	    public BACnetDV(BACnetDataSet.ObjectRow or, BACnetDevice dev) : base(or, dev)
+	    {
+            foreach (BACnetDataSet.DVRow d in DVTable)
+            {
+                if (d.ParentObject == or.ID)
+                {
+                    data = d;
+                    return;
+                }
+            }	
+	    }
+
+	    // Encoders 
+	    public override Int32 EncodeReadAllProperties(ref byte[] BIPbuff, Int32 index)
+        {
+		    index = base.EncodeReadAllProperties(ref BIPbuff, index);
+		    unsafe
+		    {
+			    fixed (byte* b_ptr = BIPbuff)
+			    {
+                    index += Bacdcode.encode_context_enumerated(&b_ptr[index], 0, (uint)BACNET_PROPERTY_ID.PROP_PRESENT_VALUE);
+                    index += Bacdcode.encode_context_enumerated(&b_ptr[index], 0, (uint)BACNET_PROPERTY_ID.PROP_STATUS_FLAGS);
+                    index += Bacdcode.encode_context_enumerated(&b_ptr[index], 0, (uint)BACNET_PROPERTY_ID.PROP_EVENT_STATE);
+                    index += Bacdcode.encode_context_enumerated(&b_ptr[index], 0, (uint)BACNET_PROPERTY_ID.PROP_RELIABILITY);
+                    index += Bacdcode.encode_context_enumerated(&b_ptr[index], 0, (uint)BACNET_PROPERTY_ID.PROP_OUT_OF_SERVICE);
+                    index += Bacdcode.encode_context_enumerated(&b_ptr[index], 0, (uint)BACNET_PROPERTY_ID.PROP_PRIORITY_ARRAY);
+                    index += Bacdcode.encode_context_enumerated(&b_ptr[index], 0, (uint)BACNET_PROPERTY_ID.PROP_RELINQUISH_DEFAULT);
+			    }
+		    }
+		    return index;
+	    }
+
+	    public override Int32 EncodeReadRefreshProperties(ref byte[] BIPbuff, Int32 index)
+        {
+		    index = base.EncodeReadRefreshProperties(ref BIPbuff, index);
+		    unsafe
+		    {
+			    fixed (byte* b_ptr = BIPbuff)
+			    {
+    				index += Bacdcode.encode_context_enumerated(&b_ptr[index], 0, (uint)BACNET_PROPERTY_ID.PROP_PRESENT_VALUE);
+                    index += Bacdcode.encode_context_enumerated(&b_ptr[index], 0, (uint)BACNET_PROPERTY_ID.PROP_STATUS_FLAGS);
+                    index += Bacdcode.encode_context_enumerated(&b_ptr[index], 0, (uint)BACNET_PROPERTY_ID.PROP_EVENT_STATE);
+                    index += Bacdcode.encode_context_enumerated(&b_ptr[index], 0, (uint)BACNET_PROPERTY_ID.PROP_RELIABILITY);
+                    index += Bacdcode.encode_context_enumerated(&b_ptr[index], 0, (uint)BACNET_PROPERTY_ID.PROP_OUT_OF_SERVICE);
+                }
+		    }
+		    return index;
+	    }
+
+	    // Decoders
+	    public override unsafe Int32 DecodeReadAllProperties(byte[] BIPbuff, Int32 index)
+        {
+		    fixed (byte* b_ptr = BIPbuff)
+		    {
+
+			    Int32 initindex = index;
+
+			    UInt32 property;
+			    byte unit;
+                BACNET_DATE convDate = new BACNET_DATE();
+
+                Int32 len;
+			    while ((len = Bacdcode.decode_context_enumerated(&b_ptr[index], 2, &property)) >= 0)
+                {
+                    index += len;
+
+                    if (Bacdcode.decode_is_opening_tag_number(&b_ptr[index], 0x04))
+                    {
+				        index++;
+
+				        byte tag_number;
+                        UInt32 len_value_type;
+                        Int32 property_data_len;
+
+                        // Check tag for application data
+                        property_data_len = Bacdcode.decode_tag_number_and_value(&b_ptr[index], &tag_number, &len_value_type);
+                        index += property_data_len;
+
+
+                        switch ((BACNET_PROPERTY_ID)property)
+                        {
+                            case BACNET_PROPERTY_ID.PROP_PRESENT_VALUE:
+                                if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_DATE)
+					                return index;
+                                index += Bacdcode.decode_date(&b_ptr[index], ref convDate);
+                                data.Present_Value = convDate.Convert_to_datetime();
+                                break;
+                            case BACNET_PROPERTY_ID.PROP_STATUS_FLAGS:
+				                if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_BIT_STRING)
+					                return index;
+                                BACNET_BIT_STRING str_val = new BACNET_BIT_STRING();
+                                index += Bacdcode.decode_bitstring(&b_ptr[index], len_value_type, ref str_val);
+                                data.Status_Flags = str_val.val[0];
+                                break;
+                            case BACNET_PROPERTY_ID.PROP_EVENT_STATE:
+				                if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
+					                return index;
+                                index += Bacdcode.decode_enumerated(&b_ptr[index], len_value_type, (uint*)(&unit));
+                                data.Event_State = unit;
+                                break;
+                            case BACNET_PROPERTY_ID.PROP_RELIABILITY:
+				                if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
+					                return index;
+                                index += Bacdcode.decode_enumerated(&b_ptr[index], len_value_type, (uint*)(&unit));
+                                data.Reliability = unit;
+                                break;
+                            case BACNET_PROPERTY_ID.PROP_OUT_OF_SERVICE:
+				                if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_BOOLEAN)
+                                    return index;
+                                data.Out_Of_Service = Bacdcode.decode_boolean(len_value_type);
+                                break;
+                            case BACNET_PROPERTY_ID.PROP_PRIORITY_ARRAY:
+                                data.Priority_Array = new DateTime[16];
+                                data.Priority_Array_Null = 0;
+                                unsafe
+                                {
+                                    Int32 ctr = 0;
+                                    index -= property_data_len;
+                                    while (!Bacdcode.decode_is_closing_tag_number(&b_ptr[index], 0x04))
+                                    {
+                                        index += property_data_len;
+                                        if (tag_number == (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_DATE)
+                                        {
+					                        // Value extraction
+                                            index += Bacdcode.decode_date(&b_ptr[index], ref convDate);
+                                            if (ctr < ((DateTime[])data.Priority_Array).Length)
+                                                ((DateTime[])data.Priority_Array)[ctr] = convDate.Convert_to_datetime();
+                                        }
+                                        else if (tag_number == (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_NULL)
+                                            data.Priority_Array_Null |= (UInt16)(1 << ctr);
+
+                                        // Next Loop
+                                        property_data_len = Bacdcode.decode_tag_number_and_value(&b_ptr[index], &tag_number, &len_value_type);
+                                        ctr++;
+                                    }
+                                }
+                                break;
+                            case BACNET_PROPERTY_ID.PROP_RELINQUISH_DEFAULT:
+				                if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_DATE)
+                                    return index;
+                                index += Bacdcode.decode_date(&b_ptr[index], ref convDate);
+                                data.Relinquish_Default = convDate.Convert_to_datetime();
+                                break;
+                            default:
+			                    index = base.DecodeReadAllProperties(BIPbuff, initindex);
+                                break;
+                        }
+
+                        if (!Bacdcode.decode_is_closing_tag_number(&b_ptr[index], 0x04))
+                            return index;
+
+                        index++;
+
+                        initindex = index;
+
+                    }
+                    else
+                    {
+                        if (!Bacdcode.decode_is_opening_tag_number(&b_ptr[index++], 0x05))
+                            break;
+                        index += 5;
+                    }
+                }
+            }
+            UpdateAllNeeded = false;
+            return index;
+    	}
+
+        public override Object[] GetObjectData()
+        {
+            return new Object[] { obj_data.Type, obj_data.Instance, obj_data.Name, data.Present_Value, obj_data.Description, data.Status_Flags, data.Reliability, data.Out_Of_Service };
+        }
+
+        public override Object PresentValueFormat(Object val)
+        {
+            return ((DateTime)val).ToString("d");
+        }
+    }
+}

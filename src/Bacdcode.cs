@@ -166,7 +166,7 @@ namespace BACnet
 
         /// <summary>
         /// Decodes a tag header. value is the length of the data that follows, or for an
-        /// application boolean the boolean itself.
+        /// application boolean the boolean itself (6 or 7 for an opening or closing tag).
         /// </summary>
         public static int decode_tag_number_and_value(byte* apdu, byte* tag_number, uint* value)
         {

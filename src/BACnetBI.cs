@@ -164,7 +164,7 @@ namespace BACnet
                         case BACNET_PROPERTY_ID.PROP_PRESENT_VALUE:
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
-                            byte rValue;
+                            uint rValue;
                             index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&rValue);
                             data.Present_Value = (rValue != 0);
                             break;
@@ -190,17 +190,17 @@ namespace BACnet
                         case BACNET_PROPERTY_ID.PROP_EVENT_STATE:
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
-                            byte eState;
+                            uint eState;
                             index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&eState);
-                            data.Event_State = eState;
+                            data.Event_State = (byte)eState;
                             break;
 
                         case BACNET_PROPERTY_ID.PROP_RELIABILITY:
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
-                            byte rel;
+                            uint rel;
                             index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&rel);
-                            data.Reliability = rel;
+                            data.Reliability = (byte)rel;
                             break;
 
                         case BACNET_PROPERTY_ID.PROP_OUT_OF_SERVICE:
@@ -212,7 +212,7 @@ namespace BACnet
                         case BACNET_PROPERTY_ID.PROP_POLARITY:
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
-                            byte pState;
+                            uint pState;
                             index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&pState);
                             data.Polarity = pState != 0;
                             break;
@@ -250,41 +250,41 @@ namespace BACnet
                         case BACNET_PROPERTY_ID.PROP_BI_VALUE_4_RANGE_BELOW_500:
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
-                            byte rValue1;
+                            uint rValue1;
                             index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&rValue1);
-                            data.Value_4_Range_Below_500 = rValue1;
+                            data.Value_4_Range_Below_500 = (byte)rValue1;
                             break;
 
                         case BACNET_PROPERTY_ID.PROP_BI_VALUE_4_RANGE_500_1500:
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
-                            byte rValue2;
+                            uint rValue2;
                             index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&rValue2);
-                            data.Value_4_Range_500_1500 = rValue2;
+                            data.Value_4_Range_500_1500 = (byte)rValue2;
                             break;
 
                         case BACNET_PROPERTY_ID.PROP_BI_VALUE_4_RANGE_1500_2500:
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
-                            byte rValue3;
+                            uint rValue3;
                             index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&rValue3);
-                            data.Value_4_Range_1500_2500 = rValue3;
+                            data.Value_4_Range_1500_2500 = (byte)rValue3;
                             break;
 
                         case BACNET_PROPERTY_ID.PROP_BI_VALUE_4_RANGE_2500_3500:
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
-                            byte rValue4;
+                            uint rValue4;
                             index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&rValue4);
-                            data.Value_4_Range_2500_3500 = rValue4;
+                            data.Value_4_Range_2500_3500 = (byte)rValue4;
                             break;
 
                         case BACNET_PROPERTY_ID.PROP_BI_VALUE_4_RANGE_ABOVE_3500:
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
-                            byte rValue5;
+                            uint rValue5;
                             index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&rValue5);
-                            data.Value_4_Range_Above_3500 = rValue5;
+                            data.Value_4_Range_Above_3500 = (byte)rValue5;
                             break;
 
                         default:

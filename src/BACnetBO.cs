@@ -164,7 +164,7 @@ namespace BACnet
                         case BACNET_PROPERTY_ID.PROP_PRESENT_VALUE:
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
-                            byte rValue;
+                            uint rValue;
                             index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&rValue);
                             data.Present_Value = (rValue != 0);
                             break;
@@ -190,17 +190,17 @@ namespace BACnet
                         case BACNET_PROPERTY_ID.PROP_EVENT_STATE:
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
-                            byte eState;
+                            uint eState;
                             index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&eState);
-                            data.Event_State = eState;
+                            data.Event_State = (byte)eState;
                             break;
 
                         case BACNET_PROPERTY_ID.PROP_RELIABILITY:
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
-                            byte rel;
+                            uint rel;
                             index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&rel);
-                            data.Reliability = rel;
+                            data.Reliability = (byte)rel;
                             break;
 
                         case BACNET_PROPERTY_ID.PROP_OUT_OF_SERVICE:
@@ -212,7 +212,7 @@ namespace BACnet
                         case BACNET_PROPERTY_ID.PROP_POLARITY:
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
-                            byte pState;
+                            uint pState;
                             index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&pState);
                             data.Polarity = pState != 0;
                             break;
@@ -291,7 +291,7 @@ namespace BACnet
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_UNSIGNED_INT)
                                 return index;
                             index += Bacdcode.decode_unsigned(&pBIPbuff[index], len_value, (uint*)&rValue);
-                            data.Position = rValue;
+                            data.Position = (byte)rValue;
                             data.Extended_Type = 1;
                             break;
 
@@ -306,7 +306,7 @@ namespace BACnet
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_UNSIGNED_INT)
                                 return index;
                             index += Bacdcode.decode_unsigned(&pBIPbuff[index], len_value, (uint*)&rValue);
-                            data.Test_Command = rValue;
+                            data.Test_Command = (byte)rValue;
                             data.Extended_Type = 1;
                             break;
 

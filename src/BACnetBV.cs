@@ -138,7 +138,7 @@ namespace BACnet
             {
                 int prev_index, size;
                 uint prop_id, len_value;
-                byte tag_number;
+                uint tag_number;
 
                 prev_index = index;
                 while ((size = Bacdcode.decode_context_enumerated(&b[index],
@@ -190,7 +190,7 @@ namespace BACnet
                                     return index;
                                 index += Bacdcode.decode_enumerated(&b[index],
                                     apdu_len, (uint*)&tag_number);
-                                data.Event_State = tag_number;
+                                data.Event_State = (byte)tag_number;
                                 break;
 
                             case BACNET_PROPERTY_ID.PROP_RELIABILITY:
@@ -198,7 +198,7 @@ namespace BACnet
                                     return index;
                                 index += Bacdcode.decode_enumerated(&b[index],
                                     apdu_len, (uint*)&tag_number);
-                                data.Reliability = tag_number;
+                                data.Reliability = (byte)tag_number;
                                 break;
 
                             case BACNET_PROPERTY_ID.PROP_OUT_OF_SERVICE:
@@ -210,6 +210,8 @@ namespace BACnet
                             case BACNET_PROPERTY_ID.PROP_INACTIVE_TEXT:
                                 if (App_tag != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_CHARACTER_STRING)
                                     return index;
+                                if (apdu_len == 0 || apdu_len > str_buff.Length)
+                                    return index;
                                 fixed (char* str_ptr = str_buff)
                                 {
                                     index += Bacdcode.decode_character_string(&b[index],
@@ -220,6 +222,8 @@ namespace BACnet
 
                             case BACNET_PROPERTY_ID.PROP_ACTIVE_TEXT:
                                 if (App_tag != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_CHARACTER_STRING)
+                                    return index;
+                                if (apdu_len == 0 || apdu_len > str_buff.Length)
                                     return index;
                                 fixed (char* str_ptr = str_buff)
                                 {

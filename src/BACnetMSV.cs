@@ -83,7 +83,7 @@ namespace BACnet
 			    Int32 initindex = index;
 
 			    UInt32 property;
-			    byte unit;
+			    uint unit;
                 UInt32 convValue;
 
                 Int32 len;
@@ -125,13 +125,13 @@ namespace BACnet
 				                if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
 					                return index;
                                 index += Bacdcode.decode_enumerated(&b_ptr[index], len_value_type, (uint*)(&unit));
-                                data.Event_State = unit;
+                                data.Event_State = (byte)unit;
                                 break;
                             case BACNET_PROPERTY_ID.PROP_RELIABILITY:
 				                if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
 					                return index;
                                 index += Bacdcode.decode_enumerated(&b_ptr[index], len_value_type, (uint*)(&unit));
-                                data.Reliability = unit;
+                                data.Reliability = (byte)unit;
                                 break;
                             case BACNET_PROPERTY_ID.PROP_OUT_OF_SERVICE:
 				                if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_BOOLEAN)

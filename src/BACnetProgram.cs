@@ -72,7 +72,7 @@ namespace BACnet {
             unsafe {
                 fixed (byte* buff = BIPbuff) {
                     index += Bacdcode.encode_context_enumerated(&buff[index], 0, (uint)BACNET_PROPERTY_ID.PROP_PROGRAM_SOURCE);
-                    index += Bacdcode.encode_context_unsigned(&buff[index], 1, (uint)data.Source.Length);
+                    index += Bacdcode.encode_context_unsigned(&buff[index], 1, (uint)(data.Source.Length / 256 + 1));
                 }
             }
             return index;
@@ -183,8 +183,9 @@ namespace BACnet {
                 uint thistlen;          // Length of this segment
                 uint propid;
 
-                if ((index = index + Bacdcode.decode_context_enumerated(&buff[index], 1, &propid)) >= 0 &&
-                    propid == (uint)BACNET_PROPERTY_ID.PROP_PROGRAM_SOURCE) {
+                int len = Bacdcode.decode_context_enumerated(&buff[index], 1, &propid);
+                if (len >= 0 && propid == (uint)BACNET_PROPERTY_ID.PROP_PROGRAM_SOURCE) {
+                    index += len;
                     index += Bacdcode.decode_tag_number_and_value(&buff[index], &tag_number, &len_value_type);    // Is type unsigned?
                     if (tag_number == (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_UNSIGNED_INT) {
                         uint seg;

@@ -18,7 +18,7 @@ namespace BACnet {
         }
 
         public void ReadXml(XmlReader reader) {
-            string s = reader.ReadString();
+            string s = reader.ReadElementContentAsString();
 
             for (int i = 0; i < 16; i++) {
                 int n = s.IndexOf(';');

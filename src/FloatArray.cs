@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
@@ -18,18 +19,18 @@ namespace BACnet
         {
             for (int i = 0; i < 16; i++)
             {
-                writer.WriteString(Value[i] + ";");
+                writer.WriteString(Value[i].ToString(CultureInfo.InvariantCulture) + ";");
             }
         }
 
         public void ReadXml(XmlReader reader)
         {
-            string s = reader.ReadString();
+            string s = reader.ReadElementContentAsString();
 
             for (int i = 0; i < 16; i++)
             {
                 int n = s.IndexOf(';');
-                Value[i] = Single.Parse(s.Substring(0, n));
+                Value[i] = Single.Parse(s.Substring(0, n), CultureInfo.InvariantCulture);
                 s = s.Substring(n + 1);
             }
         }

@@ -79,15 +79,15 @@ namespace BACnet
         /// </summary>
         public static string[] BACNET_STATUS_FLAGS = new string[]{"IN ALARM", "FAULT", "OVERRIDDEN", "OUT OF SERVICE"};
         /// <summary>
-        /// Reliability text, indexed by reliability code from 0 ("OK") to 13 ("TRIPPED"). Code 14
-        /// or higher throws IndexOutOfRangeException, so values outside this range must be checked
-        /// before lookup. Entries are uppercase words separated by spaces, in the same style as the
-        /// device-status and event-state tables.
+        /// Reliability text, indexed by reliability code from 0 ("OK") to 15 ("TRIPPED"); code 11 is
+        /// unused and empty. Code 16 or higher throws IndexOutOfRangeException, so values outside
+        /// this range must be checked before lookup. Entries are uppercase words separated by
+        /// spaces, in the same style as the device-status and event-state tables.
         /// </summary>
         public static string[] BACNET_RELIABILITY = new string[]{
                     "OK", "NO SENSOR", "OVER RANGE","UNDER RANGE", "OPEN LOOP",
                     "SHORTED LOOP", "NO OUTPUT", "UNRELIABLE OTHER", "PROCESS ERROR", "MULTI STATE FAULT",
-                    "CONFIGURATION ERROR", "MEMBER FAULT", "COMMUNICATION FAILURE", "TRIPPED"};
+                    "CONFIGURATION ERROR", "", "COMMUNICATION FAILURE", "MEMBER FAULT", "MONITORED OBJECT FAULT", "TRIPPED"};
 
         /// <summary>
         /// Device-status text for codes 0 to 5, where index 0 is "OPERATIONAL" and index 5 is

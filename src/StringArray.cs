@@ -21,7 +21,7 @@ namespace BACnet
 
         public void WriteXml(XmlWriter writer)
         {
-            for (int i = 0; i < Value.Length; i++)
+            for (int i = 0; Value != null && i < Value.Length; i++)
             {
                 writer.WriteString(Value[i] + ";");
             }
@@ -29,7 +29,7 @@ namespace BACnet
 
         public void ReadXml(XmlReader reader)
         {
-            string s = reader.ReadString();
+            string s = reader.ReadElementContentAsString();
             int l = 0, n = 0, m = 0;
 
             do

@@ -71,11 +71,18 @@ namespace BACnet.Tests
                 .Property(BACNET_PROPERTY_ID.PROP_DESCRIPTION).String(description).End();
         }
 
+        /// <summary>closes the list and decodes it with the object; gives the index where the decoding stopped</summary>
+        public int Decode(BACnetObject obj)
+        {
+            Add(p => Bacdcode.encode_closing_tag(p, 1));
+            return obj.DecodeReadAllProperties(Buffer, start);
+        }
+
         /// <summary>closes the list, decodes it with the object and checks that all of it was read</summary>
         public void DecodeInto(BACnetObject obj)
         {
-            Add(p => Bacdcode.encode_closing_tag(p, 1));
-            Assert.Equal(Length - 1, obj.DecodeReadAllProperties(Buffer, start));
+            int end = Length;    // the closing [1]
+            Assert.Equal(end, Decode(obj));
         }
 
         /// <summary>the property identifiers of the object's read-all or refresh list, in order</summary>

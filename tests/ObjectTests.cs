@@ -151,6 +151,10 @@ namespace BACnet.Tests
             Assert.Equal((true, (ushort)0x7FFF), (((BoolArray)bv.data.Priority_Array).Value[15], bv.data.Priority_Array_Null));
             Assert.Equal(("Night", "INACTIVE"), (bv.PresentValueFormat(true), bv.PresentValueFormat(bv.data.Present_Value)));
             Assert.Equal(new byte[] { 0x91, 0x00 }, Write(bv, PROP_PRESENT_VALUE, false));
+
+            // a text longer than the decoder's 512 characters stops the decoding and leaves the text as it was
+            new Answer(bv).Property(PROP_INACTIVE_TEXT).String(new string('x', 600)).End().Decode(bv);
+            Assert.Equal("", bv.data.Inactive_Text);
         }
 
         [Fact]
@@ -260,11 +264,12 @@ namespace BACnet.Tests
             Assert.Equal(((byte)2, (byte)1, 300u, ""), (prog.data.Program_State, prog.data.Program_Change, prog.data.Source_Len, prog.data.Source));
             Assert.Equal("RUNNING", prog.PresentValueFormat(prog.data.Program_State));
 
-            Assert.Equal(new byte[] { 0x0A, 0x02, 0x0A, 0x19, 0x00 }, request.Take(prog.EncodeReadSource(ref request, 0)));
-            foreach (byte[] segment in new[] { SourceSegment(1, 'a', 256), SourceSegment(1, 'x', 256), SourceSegment(3, 'y', 10), SourceSegment(2, 'b', 44) })
+            Assert.Equal(new byte[] { 0x0A, 0x02, 0x0A, 0x19, 0x01 }, request.Take(prog.EncodeReadSource(ref request, 0)));    // segment 1
+            foreach (byte[] segment in new[] { SourceSegment(1, 'a', 256), SourceSegment(1, 'x', 256), SourceSegment(3, 'y', 10) })
                 Assert.Equal(segment.Length - 1, prog.DecodeReadProgramSource(segment, 0));    // up to the closing [3]
+            Assert.Equal(new byte[] { 0x0A, 0x02, 0x0A, 0x19, 0x02 }, request.Take(prog.EncodeReadSource(ref request, 0)));    // segment 2
+            prog.DecodeReadProgramSource(SourceSegment(2, 'b', 44), 0);
             Assert.Equal(new string('a', 256) + new string('b', 44), prog.data.Source);
-            Assert.Equal(new byte[] { 0x0A, 0x02, 0x0A, 0x1A, 0x01, 0x2C }, request.Take(prog.EncodeReadSource(ref request, 0)));
             Assert.Equal(new byte[] { 0x91, 0x04 }, Write(prog, PROP_PROGRAM_CHANGE, (byte)4));
         }
 
@@ -295,18 +300,23 @@ namespace BACnet.Tests
         }
 
         [Fact]
-        public void Unit_text_is_found_by_code()
+        public void Display_text_is_found_by_code()
         {
             Assert.Equal("°C", BACnet.Name.GetUnitText(62));
             Assert.Equal("", BACnet.Name.GetUnitText(9999));
+            Assert.Equal(("COMMUNICATION FAILURE", "MEMBER FAULT", "TRIPPED"), (BACnet.Name.BACNET_RELIABILITY[12],
+                BACnet.Name.BACNET_RELIABILITY[13], BACnet.Name.BACNET_RELIABILITY[15]));
         }
 
-        private static T RoundTrip<T>(T value)
+        // two arrays, each one a member among others, written under one culture and read under another
+        private static T[] RoundTrip<T>(T value, string written = "de-DE", string read = "")
         {
-            XmlSerializer xml = new XmlSerializer(typeof(T));
+            XmlSerializer xml = new XmlSerializer(typeof(T[]));
             StringWriter text = new StringWriter();
-            xml.Serialize(text, value);
-            return (T)xml.Deserialize(new StringReader(text.ToString()));
+            CultureInfo.CurrentCulture = new CultureInfo(written);
+            xml.Serialize(text, new[] { value, value });
+            CultureInfo.CurrentCulture = new CultureInfo(read);
+            return (T[])xml.Deserialize(new StringReader(text.ToString()));
         }
 
         [Fact]
@@ -322,11 +332,12 @@ namespace BACnet.Tests
             u.Value[8] = 4000000000;
             StringArray s = new StringArray(3);
             s.Value = new[] { "Off", "", "High" };
-            Assert.Equal(b.Value, RoundTrip(b).Value);
-            Assert.Equal(f.Value, RoundTrip(f).Value);
-            Assert.Equal(i.Value, RoundTrip(i).Value);
-            Assert.Equal(u.Value, RoundTrip(u).Value);
-            Assert.Equal(s.Value, RoundTrip(s).Value);
+            Assert.Equal(new[] { b.Value, b.Value }, RoundTrip(b).Select(a => a.Value));
+            Assert.Equal(new[] { f.Value, f.Value }, RoundTrip(f).Select(a => a.Value));
+            Assert.Equal(new[] { f.Value, f.Value }, RoundTrip(f, "", "de-DE").Select(a => a.Value));
+            Assert.Equal(new[] { i.Value, i.Value }, RoundTrip(i).Select(a => a.Value));
+            Assert.Equal(new[] { u.Value, u.Value }, RoundTrip(u).Select(a => a.Value));
+            Assert.Equal(new[] { s.Value, s.Value }, RoundTrip(s).Select(a => a.Value));
         }
     }
 }

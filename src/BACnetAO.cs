@@ -137,7 +137,7 @@ namespace BACnet
                                     return index;
                                 BACNET_BIT_STRING bits = new BACNET_BIT_STRING();
                                 index += Bacdcode.decode_bitstring(&buff[index], lenvalue, ref bits);
-                                data.Status_Flags = (byte)bits.val[0];
+                                data.Status_Flags = bits.val[0];
                                 break;
                             }
 

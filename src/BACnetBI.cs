@@ -132,7 +132,7 @@ namespace BACnet
             unsafe
             {
                 fixed (Byte* pBIPbuff = BIPbuff)
-                while ((len = Bacdcode.decode_context_enumerated(&pBIPbuff[index], 2, (uint*)&property)) >= 0)
+                while ((len = Bacdcode.decode_context_enumerated(&pBIPbuff[index], 2, &property)) >= 0)
                 {
                     index += len;
                     if (! Bacdcode.decode_is_opening_tag_number(&pBIPbuff[index], 4))
@@ -165,7 +165,7 @@ namespace BACnet
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
                             uint rValue;
-                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&rValue);
+                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, &rValue);
                             data.Present_Value = (rValue != 0);
                             break;
 
@@ -191,7 +191,7 @@ namespace BACnet
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
                             uint eState;
-                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&eState);
+                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, &eState);
                             data.Event_State = (byte)eState;
                             break;
 
@@ -199,7 +199,7 @@ namespace BACnet
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
                             uint rel;
-                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&rel);
+                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, &rel);
                             data.Reliability = (byte)rel;
                             break;
 
@@ -213,7 +213,7 @@ namespace BACnet
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
                             uint pState;
-                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&pState);
+                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, &pState);
                             data.Polarity = pState != 0;
                             break;
 
@@ -251,7 +251,7 @@ namespace BACnet
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
                             uint rValue1;
-                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&rValue1);
+                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, &rValue1);
                             data.Value_4_Range_Below_500 = (byte)rValue1;
                             break;
 
@@ -259,7 +259,7 @@ namespace BACnet
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
                             uint rValue2;
-                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&rValue2);
+                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, &rValue2);
                             data.Value_4_Range_500_1500 = (byte)rValue2;
                             break;
 
@@ -267,7 +267,7 @@ namespace BACnet
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
                             uint rValue3;
-                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&rValue3);
+                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, &rValue3);
                             data.Value_4_Range_1500_2500 = (byte)rValue3;
                             break;
 
@@ -275,7 +275,7 @@ namespace BACnet
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
                             uint rValue4;
-                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&rValue4);
+                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, &rValue4);
                             data.Value_4_Range_2500_3500 = (byte)rValue4;
                             break;
 
@@ -283,7 +283,7 @@ namespace BACnet
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
                             uint rValue5;
-                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&rValue5);
+                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, &rValue5);
                             data.Value_4_Range_Above_3500 = (byte)rValue5;
                             break;
 

@@ -132,7 +132,7 @@ namespace BACnet
             unsafe
             {
                 fixed (Byte* pBIPbuff = BIPbuff)
-                while ((len = Bacdcode.decode_context_enumerated(&pBIPbuff[index], 2, (uint*) &property)) >= 0)
+                while ((len = Bacdcode.decode_context_enumerated(&pBIPbuff[index], 2, &property)) >= 0)
                 {
                     index += len;
                     if (! Bacdcode.decode_is_opening_tag_number(&pBIPbuff[index], 4))
@@ -165,7 +165,7 @@ namespace BACnet
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
                             uint rValue;
-                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&rValue);
+                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, &rValue);
                             data.Present_Value = (rValue != 0);
                             break;
 
@@ -191,7 +191,7 @@ namespace BACnet
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
                             uint eState;
-                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&eState);
+                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, &eState);
                             data.Event_State = (byte)eState;
                             break;
 
@@ -199,7 +199,7 @@ namespace BACnet
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
                             uint rel;
-                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&rel);
+                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, &rel);
                             data.Reliability = (byte)rel;
                             break;
 
@@ -213,7 +213,7 @@ namespace BACnet
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
                             uint pState;
-                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&pState);
+                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, &pState);
                             data.Polarity = pState != 0;
                             break;
 
@@ -248,7 +248,7 @@ namespace BACnet
                                 index += decode_len;
                                 if (tag_number == (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 {
-                                    index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&rValue);
+                                    index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, &rValue);
                                     ((BoolArray)data.Priority_Array).Value[i] = (rValue != 0);
                                 }
                                 else if (tag_number == 0)
@@ -263,7 +263,7 @@ namespace BACnet
                         case BACNET_PROPERTY_ID.PROP_RELINQUISH_DEFAULT:
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                 return index;
-                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, (uint*)&rValue);
+                            index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, &rValue);
                             data.Relinquish_Default = (rValue != 0);
                             break;
 
@@ -290,7 +290,7 @@ namespace BACnet
                         case BACNET_PROPERTY_ID.PROP_BO_POSITION:
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_UNSIGNED_INT)
                                 return index;
-                            index += Bacdcode.decode_unsigned(&pBIPbuff[index], len_value, (uint*)&rValue);
+                            index += Bacdcode.decode_unsigned(&pBIPbuff[index], len_value, &rValue);
                             data.Position = (byte)rValue;
                             data.Extended_Type = 1;
                             break;
@@ -305,7 +305,7 @@ namespace BACnet
                         case BACNET_PROPERTY_ID.PROP_BO_TEST_COMMAND:
                             if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_UNSIGNED_INT)
                                 return index;
-                            index += Bacdcode.decode_unsigned(&pBIPbuff[index], len_value, (uint*)&rValue);
+                            index += Bacdcode.decode_unsigned(&pBIPbuff[index], len_value, &rValue);
                             data.Test_Command = (byte)rValue;
                             data.Extended_Type = 1;
                             break;

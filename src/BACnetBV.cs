@@ -169,7 +169,7 @@ namespace BACnet
                                 if (App_tag != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                     return index;
                                 index += Bacdcode.decode_enumerated(&b[index],
-                                    apdu_len, (uint*)&tag_number);
+                                    apdu_len, &tag_number);
                                 data.Present_Value = tag_number != 0;
                                 break;
 
@@ -189,7 +189,7 @@ namespace BACnet
                                 if (App_tag != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                     return index;
                                 index += Bacdcode.decode_enumerated(&b[index],
-                                    apdu_len, (uint*)&tag_number);
+                                    apdu_len, &tag_number);
                                 data.Event_State = (byte)tag_number;
                                 break;
 
@@ -197,7 +197,7 @@ namespace BACnet
                                 if (App_tag != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                     return index;
                                 index += Bacdcode.decode_enumerated(&b[index],
-                                    apdu_len, (uint*)&tag_number);
+                                    apdu_len, &tag_number);
                                 data.Reliability = (byte)tag_number;
                                 break;
 
@@ -246,7 +246,7 @@ namespace BACnet
 
                                     if (App_tag == (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                     {
-                                        index += Bacdcode.decode_enumerated(&b[index], apdu_len, (uint*)&tag_number);
+                                        index += Bacdcode.decode_enumerated(&b[index], apdu_len, &tag_number);
                                         ((BoolArray)data.Priority_Array).Value[i] = tag_number != 0;
                                     }
                                     else if (App_tag == (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_NULL)
@@ -266,7 +266,7 @@ namespace BACnet
                                 if (App_tag != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                     return index;
                                 index += Bacdcode.decode_enumerated(&b[index],
-                                    apdu_len, (uint*)&tag_number);
+                                    apdu_len, &tag_number);
                                 data.Relinquish_Default = tag_number != 0;
                                 break;
 

@@ -122,13 +122,13 @@ namespace BACnet
                             case BACNET_PROPERTY_ID.PROP_EVENT_STATE:
 				                if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
 					                return index;
-                                index += Bacdcode.decode_enumerated(&b_ptr[index], len_value_type, (uint*)(&unit));
+                                index += Bacdcode.decode_enumerated(&b_ptr[index], len_value_type, &unit);
                                 data.Event_State = (byte)unit;
                                 break;
                             case BACNET_PROPERTY_ID.PROP_RELIABILITY:
 				                if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
 					                return index;
-                                index += Bacdcode.decode_enumerated(&b_ptr[index], len_value_type, (uint*)(&unit));
+                                index += Bacdcode.decode_enumerated(&b_ptr[index], len_value_type, &unit);
                                 data.Reliability = (byte)unit;
                                 break;
                             case BACNET_PROPERTY_ID.PROP_OUT_OF_SERVICE:

@@ -124,13 +124,13 @@ namespace BACnet
                             case BACNET_PROPERTY_ID.PROP_EVENT_STATE:
 				                if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
 					                return index;
-                                index += Bacdcode.decode_enumerated(&b_ptr[index], len_value_type, (uint*)(&unit));
+                                index += Bacdcode.decode_enumerated(&b_ptr[index], len_value_type, &unit);
                                 data.Event_State = (byte)unit;
                                 break;
                             case BACNET_PROPERTY_ID.PROP_RELIABILITY:
 				                if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
 					                return index;
-                                index += Bacdcode.decode_enumerated(&b_ptr[index], len_value_type, (uint*)(&unit));
+                                index += Bacdcode.decode_enumerated(&b_ptr[index], len_value_type, &unit);
                                 data.Reliability = (byte)unit;
                                 break;
                             case BACNET_PROPERTY_ID.PROP_OUT_OF_SERVICE:
@@ -187,7 +187,7 @@ namespace BACnet
 					                        // Value extraction
 					                        index += Bacdcode.decode_unsigned (&b_ptr[index], len_value_type, &convValue);
 						                    if (ctr < ((UIntArray)data.Priority_Array).Value.Length)
-						                        ((UIntArray)data.Priority_Array).Value[ctr] = (UInt32)convValue;
+						                        ((UIntArray)data.Priority_Array).Value[ctr] = convValue;
                                         }
                                         else if (tag_number == (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_NULL)
                                             data.Priority_Array_Null |= (UInt16)(1 << ctr);
@@ -202,7 +202,7 @@ namespace BACnet
 				                if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_UNSIGNED_INT)
                                     return index;
                                 index += Bacdcode.decode_unsigned(&b_ptr[index], len_value_type, &convValue);
-                                data.Relinquish_Default = (UInt32)convValue;
+                                data.Relinquish_Default = convValue;
                                 break;
                             default:
 			                    index = base.DecodeReadAllProperties(BIPbuff, initindex);

@@ -116,7 +116,7 @@ namespace BACnet {
                         int no_of_bytes = Bacdcode.decode_tag_number_and_value(&buff[index], &tag_number, &len_value_type);
                         index += no_of_bytes;
 
-                        BACNET_PROPERTY_ID prop = (BACNET_PROPERTY_ID)(int)propertyIdentifier;
+                        BACNET_PROPERTY_ID prop = (BACNET_PROPERTY_ID)propertyIdentifier;
 
                         switch (prop) {
                             case BACNET_PROPERTY_ID.PROP_PROGRAM_STATE:

@@ -126,7 +126,6 @@ namespace BACnet
         {
             Int32 len = 0;
             Int32 lastindex = index;
-            Int32 decode_len;
             uint property;
 
             unsafe
@@ -156,8 +155,7 @@ namespace BACnet
                     uint len_value;
                     Char[] TempChar = new Char[512];
 
-                    decode_len = Bacdcode.decode_tag_number_and_value(&pBIPbuff[index], &tag_number, &len_value);
-                    index += decode_len;
+                    index += Bacdcode.decode_tag_number_and_value(&pBIPbuff[index], &tag_number, &len_value);
                     switch ((BACNET_PROPERTY_ID)property)
                     {
                         // All Properties cases
@@ -357,7 +355,7 @@ namespace BACnet
         /// <returns>array of objects</returns>
         public override object[] GetObjectData()
         {
-            object[] Row = { 
+            return new object[] { 
                                obj_data.Type,
                                obj_data.Instance,
                                obj_data.Name,
@@ -367,7 +365,6 @@ namespace BACnet
                                data.Reliability,
                                data.Out_Of_Service
                            };
-            return Row;
         }
 
         /// <summary>

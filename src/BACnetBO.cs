@@ -386,7 +386,7 @@ namespace BACnet
         /// <returns>array of objects</returns>
         public override object[] GetObjectData()
         {
-            object[] Row = { 
+            return new object[] { 
                                obj_data.Type,
                                obj_data.Instance,
                                obj_data.Name,
@@ -396,7 +396,6 @@ namespace BACnet
                                data.Reliability,
                                data.Out_Of_Service
                            };
-            return Row;
         }
 
         /// <summary>

@@ -137,7 +137,7 @@ namespace BACnet
             fixed (byte* b = BIPbuff)
             {
                 int prev_index, size;
-                uint prop_id, len_value;
+                uint prop_id;
                 uint tag_number;
 
                 prev_index = index;
@@ -351,7 +351,7 @@ namespace BACnet
         ///
         public override object[] GetObjectData()
         {
-            object[] a = new object[]{
+            return new object[]{
                 obj_data.Type,
                 obj_data.Instance,
                 obj_data.Name,
@@ -361,8 +361,6 @@ namespace BACnet
                 data.Reliability,
                 data.Out_Of_Service
                 };
-
-            return a;
         }
 
         public override object PresentValueFormat(object val)

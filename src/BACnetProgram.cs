@@ -113,12 +113,9 @@ namespace BACnet {
 
                         // a tag number of 4 is not extended so only one octet 
                         index++;
-                        int no_of_bytes = Bacdcode.decode_tag_number_and_value(&buff[index], &tag_number, &len_value_type);
-                        index += no_of_bytes;
+                        index += Bacdcode.decode_tag_number_and_value(&buff[index], &tag_number, &len_value_type);
 
-                        BACNET_PROPERTY_ID prop = (BACNET_PROPERTY_ID)propertyIdentifier;
-
-                        switch (prop) {
+                        switch ((BACNET_PROPERTY_ID)propertyIdentifier) {
                             case BACNET_PROPERTY_ID.PROP_PROGRAM_STATE:
                                 if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                     return index;

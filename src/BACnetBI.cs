@@ -320,10 +320,10 @@ namespace BACnet
                     {
                         case BACNET_PROPERTY_ID.PROP_PRESENT_VALUE:
                         case BACNET_PROPERTY_ID.PROP_POLARITY:
-                            uint PolarityValue = 0;
+                            uint value = 0;
                             if ((bool)val)
-                                PolarityValue = 1;
-                            index += Bacdcode.encode_application_enumerated(&pBIPbuff[index], PolarityValue);
+                                value = 1;
+                            index += Bacdcode.encode_application_enumerated(&pBIPbuff[index], value);
                             break;
                         case BACNET_PROPERTY_ID.PROP_ACTIVE_TEXT:
                         case BACNET_PROPERTY_ID.PROP_INACTIVE_TEXT:

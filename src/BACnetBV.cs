@@ -138,7 +138,7 @@ namespace BACnet
             {
                 int prev_index, size;
                 uint prop_id;
-                uint tag_number;
+                uint enum_val;
 
                 prev_index = index;
                 while ((size = Bacdcode.decode_context_enumerated(&b[index],
@@ -152,14 +152,14 @@ namespace BACnet
                         ++index;
 
                         byte App_tag;
-                        uint apdu_len;
+                        uint len_value;
 
                         char[] str_buff = new char[512];
 
                         // get next application tag
 
                         int bytes_read = Bacdcode.decode_tag_number_and_value(&b[index],
-                            &App_tag, &apdu_len);
+                            &App_tag, &len_value);
 
                         index += bytes_read;
 
@@ -169,8 +169,8 @@ namespace BACnet
                                 if (App_tag != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                     return index;
                                 index += Bacdcode.decode_enumerated(&b[index],
-                                    apdu_len, &tag_number);
-                                data.Present_Value = tag_number != 0;
+                                    len_value, &enum_val);
+                                data.Present_Value = enum_val != 0;
                                 break;
 
                             case BACNET_PROPERTY_ID.PROP_STATUS_FLAGS:
@@ -180,7 +180,7 @@ namespace BACnet
                                 BACNET_BIT_STRING bit_string = new BACNET_BIT_STRING();
 
                                 index += Bacdcode.decode_bitstring(&b[index],
-                                    apdu_len, ref bit_string);
+                                    len_value, ref bit_string);
 
                                 data.Status_Flags = bit_string.val[0];
                                 break;
@@ -189,48 +189,48 @@ namespace BACnet
                                 if (App_tag != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                     return index;
                                 index += Bacdcode.decode_enumerated(&b[index],
-                                    apdu_len, &tag_number);
-                                data.Event_State = (byte)tag_number;
+                                    len_value, &enum_val);
+                                data.Event_State = (byte)enum_val;
                                 break;
 
                             case BACNET_PROPERTY_ID.PROP_RELIABILITY:
                                 if (App_tag != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                     return index;
                                 index += Bacdcode.decode_enumerated(&b[index],
-                                    apdu_len, &tag_number);
-                                data.Reliability = (byte)tag_number;
+                                    len_value, &enum_val);
+                                data.Reliability = (byte)enum_val;
                                 break;
 
                             case BACNET_PROPERTY_ID.PROP_OUT_OF_SERVICE:
                                 if (App_tag != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_BOOLEAN)
                                     return index;
-                                data.Out_Of_Service = Bacdcode.decode_boolean(apdu_len);
+                                data.Out_Of_Service = Bacdcode.decode_boolean(len_value);
                                 break;
 
                             case BACNET_PROPERTY_ID.PROP_INACTIVE_TEXT:
                                 if (App_tag != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_CHARACTER_STRING)
                                     return index;
-                                if (apdu_len == 0 || apdu_len > str_buff.Length)
+                                if (len_value == 0 || len_value > str_buff.Length)
                                     return index;
                                 fixed (char* str_ptr = str_buff)
                                 {
                                     index += Bacdcode.decode_character_string(&b[index],
-                                        apdu_len, str_ptr);
+                                        len_value, str_ptr);
                                 }
-                                data.Inactive_Text = new string(str_buff, 0, (int)apdu_len - 1);
+                                data.Inactive_Text = new string(str_buff, 0, (int)len_value - 1);
                                 break;
 
                             case BACNET_PROPERTY_ID.PROP_ACTIVE_TEXT:
                                 if (App_tag != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_CHARACTER_STRING)
                                     return index;
-                                if (apdu_len == 0 || apdu_len > str_buff.Length)
+                                if (len_value == 0 || len_value > str_buff.Length)
                                     return index;
                                 fixed (char* str_ptr = str_buff)
                                 {
                                     index += Bacdcode.decode_character_string(&b[index],
-                                        apdu_len, str_ptr);
+                                        len_value, str_ptr);
                                 }
-                                data.Active_Text = new string(str_buff, 0, (int)apdu_len - 1);
+                                data.Active_Text = new string(str_buff, 0, (int)len_value - 1);
                                 break;
 
                             case BACNET_PROPERTY_ID.PROP_PRIORITY_ARRAY:
@@ -246,8 +246,8 @@ namespace BACnet
 
                                     if (App_tag == (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                     {
-                                        index += Bacdcode.decode_enumerated(&b[index], apdu_len, &tag_number);
-                                        ((BoolArray)data.Priority_Array).Value[i] = tag_number != 0;
+                                        index += Bacdcode.decode_enumerated(&b[index], len_value, &enum_val);
+                                        ((BoolArray)data.Priority_Array).Value[i] = enum_val != 0;
                                     }
                                     else if (App_tag == (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_NULL)
                                     {
@@ -255,7 +255,7 @@ namespace BACnet
                                     }
 
                                     bytes_read = Bacdcode.decode_tag_number_and_value(&b[index],
-                                        &App_tag, &apdu_len);
+                                        &App_tag, &len_value);
 
                                     ++i;
                                 }
@@ -266,8 +266,8 @@ namespace BACnet
                                 if (App_tag != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                     return index;
                                 index += Bacdcode.decode_enumerated(&b[index],
-                                    apdu_len, &tag_number);
-                                data.Relinquish_Default = tag_number != 0;
+                                    len_value, &enum_val);
+                                data.Relinquish_Default = enum_val != 0;
                                 break;
 
                             default:

@@ -79,7 +79,7 @@ namespace BACnet
 			    Int32 initindex = index;
 
 			    UInt32 property;
-			    uint unit;
+			    uint convEnum;
                 BACNET_DATE convDate = new BACNET_DATE();
 
                 Int32 len;
@@ -93,11 +93,11 @@ namespace BACnet
 
 				        byte tag_number;
                         UInt32 len_value_type;
-                        Int32 property_data_len;
+                        Int32 tag_len;
 
                         // Check tag for application data
-                        property_data_len = Bacdcode.decode_tag_number_and_value(&b_ptr[index], &tag_number, &len_value_type);
-                        index += property_data_len;
+                        tag_len = Bacdcode.decode_tag_number_and_value(&b_ptr[index], &tag_number, &len_value_type);
+                        index += tag_len;
 
 
                         switch ((BACNET_PROPERTY_ID)property)
@@ -118,14 +118,14 @@ namespace BACnet
                             case BACNET_PROPERTY_ID.PROP_EVENT_STATE:
 				                if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
 					                return index;
-                                index += Bacdcode.decode_enumerated(&b_ptr[index], len_value_type, &unit);
-                                data.Event_State = (byte)unit;
+                                index += Bacdcode.decode_enumerated(&b_ptr[index], len_value_type, &convEnum);
+                                data.Event_State = (byte)convEnum;
                                 break;
                             case BACNET_PROPERTY_ID.PROP_RELIABILITY:
 				                if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
 					                return index;
-                                index += Bacdcode.decode_enumerated(&b_ptr[index], len_value_type, &unit);
-                                data.Reliability = (byte)unit;
+                                index += Bacdcode.decode_enumerated(&b_ptr[index], len_value_type, &convEnum);
+                                data.Reliability = (byte)convEnum;
                                 break;
                             case BACNET_PROPERTY_ID.PROP_OUT_OF_SERVICE:
 				                if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_BOOLEAN)
@@ -138,10 +138,10 @@ namespace BACnet
                                 unsafe
                                 {
                                     Int32 ctr = 0;
-                                    index -= property_data_len;
+                                    index -= tag_len;
                                     while (!Bacdcode.decode_is_closing_tag_number(&b_ptr[index], 0x04))
                                     {
-                                        index += property_data_len;
+                                        index += tag_len;
                                         if (tag_number == (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_DATE)
                                         {
 					                        // Value extraction
@@ -153,7 +153,7 @@ namespace BACnet
                                             data.Priority_Array_Null |= (UInt16)(1 << ctr);
 
                                         // Next Loop
-                                        property_data_len = Bacdcode.decode_tag_number_and_value(&b_ptr[index], &tag_number, &len_value_type);
+                                        tag_len = Bacdcode.decode_tag_number_and_value(&b_ptr[index], &tag_number, &len_value_type);
                                         ctr++;
                                     }
                                 }

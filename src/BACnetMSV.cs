@@ -83,7 +83,7 @@ namespace BACnet
 			    Int32 initindex = index;
 
 			    UInt32 property;
-			    uint unit;
+			    uint convEnum;
                 UInt32 convValue;
 
                 Int32 len;
@@ -98,12 +98,12 @@ namespace BACnet
 				        byte tag_number;
                         UInt32 len_value_type;
                         Int32 ctr = 0;
-                        Int32 property_data_len;
+                        Int32 tag_len;
                         char[] str = new char[512];
 
                         // Check tag for application data
-                        property_data_len = Bacdcode.decode_tag_number_and_value(&b_ptr[index], &tag_number, &len_value_type);
-                        index += property_data_len;
+                        tag_len = Bacdcode.decode_tag_number_and_value(&b_ptr[index], &tag_number, &len_value_type);
+                        index += tag_len;
 
 
                         switch ((BACNET_PROPERTY_ID)property)
@@ -124,14 +124,14 @@ namespace BACnet
                             case BACNET_PROPERTY_ID.PROP_EVENT_STATE:
 				                if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
 					                return index;
-                                index += Bacdcode.decode_enumerated(&b_ptr[index], len_value_type, &unit);
-                                data.Event_State = (byte)unit;
+                                index += Bacdcode.decode_enumerated(&b_ptr[index], len_value_type, &convEnum);
+                                data.Event_State = (byte)convEnum;
                                 break;
                             case BACNET_PROPERTY_ID.PROP_RELIABILITY:
 				                if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
 					                return index;
-                                index += Bacdcode.decode_enumerated(&b_ptr[index], len_value_type, &unit);
-                                data.Reliability = (byte)unit;
+                                index += Bacdcode.decode_enumerated(&b_ptr[index], len_value_type, &convEnum);
+                                data.Reliability = (byte)convEnum;
                                 break;
                             case BACNET_PROPERTY_ID.PROP_OUT_OF_SERVICE:
 				                if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_BOOLEAN)
@@ -148,10 +148,10 @@ namespace BACnet
                                 if (data.Number_Of_States > 0)
                                 {
                                     data.State_Text = new StringArray((byte)data.Number_Of_States);
-                                    index -= property_data_len;
+                                    index -= tag_len;
                                     while (!Bacdcode.decode_is_closing_tag_number(&b_ptr[index], 0x04))
                                     {
-                                        index += property_data_len;
+                                        index += tag_len;
                                         if (tag_number == (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_CHARACTER_STRING)
                                         {
 					                        // Value extraction
@@ -168,7 +168,7 @@ namespace BACnet
                                         }
 
                                         // Next Loop
-                                        property_data_len = Bacdcode.decode_tag_number_and_value(&b_ptr[index], &tag_number, &len_value_type);
+                                        tag_len = Bacdcode.decode_tag_number_and_value(&b_ptr[index], &tag_number, &len_value_type);
                                         ctr++;
                                     }
                                 }
@@ -178,10 +178,10 @@ namespace BACnet
                                 data.Priority_Array_Null = 0;
                                 unsafe
                                 {
-                                    index -= property_data_len;
+                                    index -= tag_len;
                                     while (!Bacdcode.decode_is_closing_tag_number(&b_ptr[index], 0x04))
                                     {
-                                        index += property_data_len;
+                                        index += tag_len;
                                         if (tag_number == (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_UNSIGNED_INT)
                                         {
 					                        // Value extraction
@@ -193,7 +193,7 @@ namespace BACnet
                                             data.Priority_Array_Null |= (UInt16)(1 << ctr);
 
                                         // Next Loop
-                                        property_data_len = Bacdcode.decode_tag_number_and_value(&b_ptr[index], &tag_number, &len_value_type);
+                                        tag_len = Bacdcode.decode_tag_number_and_value(&b_ptr[index], &tag_number, &len_value_type);
                                         ctr++;
                                     }
                                 }

@@ -82,17 +82,17 @@ namespace BACnet {
             unsafe {
                 fixed (byte* buff = BIPbuff) {
                     uint propertyIdentifier;
-                    int mmtt;
+                    int len;
 
                     int subIndex = index;
                     byte tag_number;
-                    uint b;
+                    uint enum_value;
                     uint count;
                     uint arrayIndex = uint.MaxValue;
                     uint len_value_type;
 
-                    while (((mmtt = Bacdcode.decode_context_enumerated(&buff[index], 2, &propertyIdentifier)) >= 0)) {
-                        index += mmtt;
+                    while (((len = Bacdcode.decode_context_enumerated(&buff[index], 2, &propertyIdentifier)) >= 0)) {
+                        index += len;
 
                         if (!Bacdcode.decode_is_opening_tag_number(&buff[index], 4)) {
                             int tag_len = Bacdcode.decode_tag_number_and_value(&buff[index], &tag_number, &len_value_type);
@@ -119,27 +119,27 @@ namespace BACnet {
                             case BACNET_PROPERTY_ID.PROP_PROGRAM_STATE:
                                 if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                     return index;
-                                index += Bacdcode.decode_enumerated(&buff[index], len_value_type, &b);
-                                data.Program_State = (byte)b;
+                                index += Bacdcode.decode_enumerated(&buff[index], len_value_type, &enum_value);
+                                data.Program_State = (byte)enum_value;
                                 break;
                             case BACNET_PROPERTY_ID.PROP_PROGRAM_CHANGE:
                                 if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                     return index;
-                                index += Bacdcode.decode_enumerated(&buff[index], len_value_type, &b);
-                                data.Program_Change = (byte)b;
+                                index += Bacdcode.decode_enumerated(&buff[index], len_value_type, &enum_value);
+                                data.Program_Change = (byte)enum_value;
                                 break;
                             case BACNET_PROPERTY_ID.PROP_STATUS_FLAGS:
                                 if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_BIT_STRING)
                                     return index;
-                                BACNET_BIT_STRING bsDesc = new BACNET_BIT_STRING();
-                                index += Bacdcode.decode_bitstring(&buff[index], len_value_type, ref bsDesc);
-                                data.Status_Flags = bsDesc.val[0];
+                                BACNET_BIT_STRING bit_string = new BACNET_BIT_STRING();
+                                index += Bacdcode.decode_bitstring(&buff[index], len_value_type, ref bit_string);
+                                data.Status_Flags = bit_string.val[0];
                                 break;
                             case BACNET_PROPERTY_ID.PROP_RELIABILITY:
                                 if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_ENUMERATED)
                                     return index;
-                                index += Bacdcode.decode_enumerated(&buff[index], len_value_type, &b);
-                                data.Reliability = (byte)b;
+                                index += Bacdcode.decode_enumerated(&buff[index], len_value_type, &enum_value);
+                                data.Reliability = (byte)enum_value;
                                 break;
                             case BACNET_PROPERTY_ID.PROP_OUT_OF_SERVICE:
                                 if (tag_number != (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_BOOLEAN)
@@ -177,7 +177,7 @@ namespace BACnet {
             fixed (byte* buff = BIPbuff) {
                 uint len_value_type;    // Len part of tag.
                 byte tag_number;        // Just need to double check
-                uint thistlen;          // Length of this segment
+                uint seg_len;           // Length of this segment
                 uint propid;
 
                 int len = Bacdcode.decode_context_enumerated(&buff[index], 1, &propid);
@@ -188,20 +188,20 @@ namespace BACnet {
                         uint seg;
                         index += Bacdcode.decode_unsigned(&buff[index], len_value_type, &seg);
                         if (Bacdcode.decode_is_opening_tag_number(&buff[index++], 3)) {                  // Is tag 3?
-                            index += Bacdcode.decode_tag_number_and_value(&buff[index], &tag_number, &thistlen);    // Is string
+                            index += Bacdcode.decode_tag_number_and_value(&buff[index], &tag_number, &seg_len);    // Is string
                             if (seg != uint.MaxValue && tag_number == (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_OCTET_STRING)
                             {
-                                byte[] ab = new byte[256];
+                                byte[] octets = new byte[256];
 
-                                if (thistlen > 256)
-                                    thistlen = 256;
-                                if (index < 0 || (long)index + thistlen > BIPbuff.Length)
+                                if (seg_len > 256)
+                                    seg_len = 256;
+                                if (index < 0 || (long)index + seg_len > BIPbuff.Length)
                                     return index;
-                                index += Bacdcode.decode_octet_string(&buff[index], thistlen, ab);
+                                index += Bacdcode.decode_octet_string(&buff[index], seg_len, octets);
                                 if (data.Source.Length <= ((seg - 1) * 256)) // Don't want repeat segment
                                 {
                                     if ((seg == 1) || ((seg > 1) && (data.Source.Length > ((seg - 2) * 256))))  // Don't have missing segment
-                                        data.Source += System.Text.Encoding.UTF8.GetString(ab, 0, (int)thistlen);
+                                        data.Source += System.Text.Encoding.UTF8.GetString(octets, 0, (int)seg_len);
                                 }
                             }
                         }

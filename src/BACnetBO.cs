@@ -251,7 +251,7 @@ namespace BACnet
                                     index += Bacdcode.decode_enumerated(&pBIPbuff[index], len_value, &rValue);
                                     ((BoolArray)data.Priority_Array).Value[i] = (rValue != 0);
                                 }
-                                else if (tag_number == 0)
+                                else if (tag_number == (byte)BACNET_APPLICATION_TAG.BACNET_APPLICATION_TAG_NULL)
                                 {
                                     data.Priority_Array_Null |= (ushort)(1 << i);
                                 }

@@ -1,6 +1,4 @@
-using BACnet;
 using System;
-using System.Text;
 
 namespace BACnet {
     public class BACnetProgram : BACnetObject {
